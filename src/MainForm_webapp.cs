@@ -94,9 +94,9 @@ namespace DSwebapp_win
 
             try
             {
-                // Power is switched off only while gControlMode is 1 and the gateway reports
-                // ready; any failure here is swallowed so the form still closes.
-                if (IsOpenSendManager() == true && gControlMode == 1)
+                // Power is switched off only while gControlMode is 1 and the serial port is open;
+                // any failure here is swallowed so the form still closes.
+                if (this.serialPort.IsOpen && gControlMode == 1)
                 {
                     this.serialPort.Write("setPower(0)");
                 }
@@ -538,9 +538,9 @@ namespace DSwebapp_win
 
         private void StartComm()
         {
-            // Acts as a toggle: when the gateway is already ready, power is switched off, given
+            // Acts as a toggle: when the serial port is already open, power is switched off, given
             // 100 ms to be written, and the port is closed.
-            if (IsOpenSendManager() == true)
+            if (this.serialPort.IsOpen)
             {
                 this.serialPort.Write("setPower(0)");
                 Thread.Sleep(100);
