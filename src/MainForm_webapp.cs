@@ -293,8 +293,8 @@ namespace DSwebapp_win
                     // limited error logging below.
                     Counter_Timeout = 0;
                     Counter_ComErr = 0;
-                    SendToGateway(SendingList[i]);
                     SetRecvText("[SEND] " + SendingList[i]);
+                    SendToGateway(SendingList[i]);
                     SendingList.RemoveAt(i);
                 }
                 else
