@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -10,7 +11,8 @@ namespace DesktopStation
     /// <summary>
     /// HTTP server for the browser app, on all interfaces.
     /// GET /command?cmd=text hands the text to the receive handler and answers SUCCESS;
-    /// GET /status?mode=n answers what the status handler returns for mode n.
+    /// GET /status?mode=n answers what the status handler returns for mode n;
+    /// any other path answers the file of that name in web/ beside the exe (index.html for /).
     /// </summary>
     public class DSServer
     {
@@ -93,8 +95,22 @@ namespace DesktopStation
                         body = Encoding.UTF8.GetBytes(mStatus(DSCommon.ParseStrToInt(context.Request.QueryString["mode"])));
                         break;
                     default:
-                        response.StatusCode = 404;
-                        body = new byte[0];
+                        // Any other path is a file of the browser app in web/ beside the exe.
+                        string localPath = context.Request.Url.LocalPath;
+                        string fileName = Path.Combine(ExePath, "web", localPath == "/" ? "index.html" : localPath.TrimStart('/'));
+                        if (File.Exists(fileName))
+                        {
+                            if (fileName.EndsWith(".html"))
+                            {
+                                response.ContentType = "text/html; charset=utf-8";
+                            }
+                            body = File.ReadAllBytes(fileName);
+                        }
+                        else
+                        {
+                            response.StatusCode = 404;
+                            body = new byte[0];
+                        }
                         break;
                 }
 

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
@@ -76,6 +77,42 @@ namespace DSwebapp_win.Tests
             Assert.Equal("Event File Open Error", caption);
             Assert.True(Form.Visible);
             Assert.Equal(new AppSetting().mPortName, Field<SerialPort>("serialPort").PortName);
+        }
+
+        [Fact]
+        public void TheBuiltProgramServesItsPage()
+        {
+            // The program as a process of its own, from its build output, so the page comes from web/ beside the exe.
+            ProcessStartInfo start = new ProcessStartInfo("mono", "DSwebapp_win.exe");
+            start.WorkingDirectory = System.AppDomain.CurrentDomain.BaseDirectory;
+            start.UseShellExecute = false;
+            using (Process program = Process.Start(start))
+            {
+                try
+                {
+                    string page = null;
+                    Assert.True(WaitFor(() =>
+                    {
+                        try
+                        {
+                            page = Get("/");
+                        }
+                        catch (WebException)
+                        {
+                        }
+                        return page != null;
+                    }));
+                    Assert.Contains("/command?cmd=", page);
+                    Assert.Contains("/status?mode=0", page);
+                    WebException missing = Assert.Throws<WebException>(() => Get("/missing.html"));
+                    Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)missing.Response).StatusCode);
+                }
+                finally
+                {
+                    program.Kill();
+                    program.WaitForExit();
+                }
+            }
         }
 
         [Fact]
