@@ -564,6 +564,7 @@ namespace DSwebapp_win
                 case 0: // Serial gateway
                     isPortRaedy = (ports.Length != 0) ? true : false;
                     break;
+                case 1:
                 case 2:
                     isPortRaedy = true;
                     break;
