@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -20,34 +16,12 @@ namespace DSwebapp_win.Tests
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
 
-            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/ethernet_gateway.py");
-            ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + script + "\" " + port);
-            start.UseShellExecute = false;
-            start.RedirectStandardOutput = true;
-            List<string> commands = new List<string>();
-            using (Process gateway = Process.Start(start))
+            using (StandIn gateway = new StandIn("ethernet_gateway.py", port.ToString()))
             {
-                gateway.OutputDataReceived += (sender, e) =>
-                {
-                    lock (commands)
-                    {
-                        commands.Add(e.Data);
-                    }
-                };
-                gateway.BeginOutputReadLine();
-                Func<string[]> received = () =>
-                {
-                    lock (commands)
-                    {
-                        return commands.Skip(1).Where(c => c != "setPing()").ToArray();
-                    }
-                };
-                Assert.True(WaitFor(() => commands.Count > 0));
-
                 WriteSettings(s =>
                 {
                     s.mSendMode = 1;
-                    s.mIPAddress = "127.0.0.1:" + port;
+                    s.mIPAddress = gateway.Name;
                 });
                 Open();
                 Click("btnStartCom");
@@ -56,11 +30,9 @@ namespace DSwebapp_win.Tests
                 Get("/command?cmd=PW(1)");
                 Get("/command?cmd=SP(3,100)");
                 Get("/command?cmd=DI(3,2)");
-                Assert.True(WaitFor(() => received().Length == 3));
-                Assert.Equal(new[] { "setPower(1)", "setLocoSpeed(3,100)", "setLocoDirection(3,2)" }, received());
-
-                gateway.Kill();
-                gateway.WaitForExit();
+                Assert.True(WaitFor(() => gateway.Lines.Count(c => c != "setPing()") == 3));
+                Assert.Equal(new[] { "setPower(1)", "setLocoSpeed(3,100)", "setLocoDirection(3,2)" },
+                    gateway.Lines.Where(c => c != "setPing()"));
             }
             Assert.True(WaitFor(() => Log("listBox_Serial").Any(l => l.StartsWith("[ERR] Http exception : "))));
         }

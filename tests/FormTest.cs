@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -96,6 +98,79 @@ namespace DSwebapp_win.Tests
             using (WebClient client = new WebClient())
             {
                 return client.DownloadString("http://localhost:1192" + inPath);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A stand-in of stubs/ as a process: its first output line is its name, the others are what it
+    /// received; what is said to it goes to its input.
+    /// </summary>
+    public class StandIn : IDisposable
+    {
+        public string Name;
+        private readonly Process mProcess;
+        private readonly List<string> mLines = new List<string>();
+
+        public StandIn(string inScript, string inArguments)
+        {
+            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs", inScript);
+            ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + script + "\" " + inArguments);
+            start.UseShellExecute = false;
+            start.RedirectStandardInput = true;
+            start.RedirectStandardOutput = true;
+            mProcess = Process.Start(start);
+            mProcess.OutputDataReceived += (sender, e) =>
+            {
+                lock (mLines)
+                {
+                    if (Name == null)
+                    {
+                        Name = e.Data;
+                    }
+                    else
+                    {
+                        mLines.Add(e.Data);
+                    }
+                }
+            };
+            mProcess.BeginOutputReadLine();
+            while (Name == null)
+            {
+                Thread.Sleep(10);
+            }
+        }
+
+        public string[] Lines
+        {
+            get
+            {
+                lock (mLines)
+                {
+                    return mLines.ToArray();
+                }
+            }
+        }
+
+        public void Say(string inText)
+        {
+            mProcess.StandardInput.Write(inText);
+            mProcess.StandardInput.Flush();
+        }
+
+        /// <summary>
+        /// Stops it at the end of its input, or after a second.
+        /// </summary>
+        public void Dispose()
+        {
+            if (!mProcess.HasExited)
+            {
+                mProcess.StandardInput.Close();
+                if (!mProcess.WaitForExit(1000))
+                {
+                    mProcess.Kill();
+                }
+                mProcess.WaitForExit();
             }
         }
     }

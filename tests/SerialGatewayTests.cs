@@ -1,7 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
@@ -12,68 +9,14 @@ using Xunit;
 namespace DSwebapp_win.Tests
 {
     /// <summary>
-    /// The serial gateway stand-in (stubs/serial_gateway.py), running for a test class. Needs the test
-    /// host started with LD_PRELOAD=stubs/modemctl.so, as the README's test command does.
+    /// The serial gateway stand-in, running for a test class. Needs the test host started with
+    /// LD_PRELOAD=stubs/modemctl.so, as the README's test command does.
     /// </summary>
-    public class SerialGateway : IDisposable
+    public class SerialGateway : StandIn
     {
-        public string Port;
-        private readonly Process mProcess;
-        private readonly List<string> mLines = new List<string>();
-
         public SerialGateway()
+            : base("serial_gateway.py", "")
         {
-            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/serial_gateway.py");
-            ProcessStartInfo start = new ProcessStartInfo("python3", "\"" + script + "\"");
-            start.UseShellExecute = false;
-            start.RedirectStandardInput = true;
-            start.RedirectStandardOutput = true;
-            mProcess = Process.Start(start);
-            mProcess.OutputDataReceived += (sender, e) =>
-            {
-                lock (mLines)
-                {
-                    mLines.Add(e.Data);
-                }
-            };
-            mProcess.BeginOutputReadLine();
-
-            // Its first line is the port's name.
-            while (Port == null)
-            {
-                Thread.Sleep(10);
-                Port = Lines.FirstOrDefault();
-            }
-            lock (mLines)
-            {
-                mLines.Clear();
-            }
-        }
-
-        public string[] Lines
-        {
-            get
-            {
-                lock (mLines)
-                {
-                    return mLines.ToArray();
-                }
-            }
-        }
-
-        /// <summary>
-        /// Text that the gateway sends to the program by itself.
-        /// </summary>
-        public void Say(string inText)
-        {
-            mProcess.StandardInput.Write(inText);
-            mProcess.StandardInput.Flush();
-        }
-
-        public void Dispose()
-        {
-            mProcess.StandardInput.Close();
-            mProcess.WaitForExit();
         }
     }
 
@@ -84,14 +27,14 @@ namespace DSwebapp_win.Tests
         public SerialGatewayTests(SerialGateway inGateway)
         {
             mGateway = inGateway;
-            WriteSettings(s => s.mPortName = inGateway.Port);
+            WriteSettings(s => s.mPortName = inGateway.Name);
         }
 
         [Fact]
         public void RelayThroughTheSerialGateway()
         {
             Open();
-            Assert.Contains(mGateway.Port, Field<ComboBox>("cBox_SerialPort").Items.Cast<string>());
+            Assert.Contains(mGateway.Name, Field<ComboBox>("cBox_SerialPort").Items.Cast<string>());
             Click("btnStartCom");
             Assert.Equal("Stop Communication", Field<ToolStripButton>("btnStartCom").Text);
             Assert.True(WaitFor(() => mGateway.Lines.Contains("setPing()")));
