@@ -98,7 +98,7 @@ namespace DSwebapp_win
                 // any failure here is swallowed so the form still closes.
                 if (this.serialPort.IsOpen && gControlMode == 1)
                 {
-                    this.serialPort.Write("setPower(0)");
+                    this.serialPort.WriteLine("setPower(0)");
                 }
                 AppServer.Stop();
                 this.serialPort.Close();
@@ -212,7 +212,8 @@ namespace DSwebapp_win
                 if (mSendString != "")
                 {
                     // 先頭から(左に　リストの０番から) 追加する
-                    SendingList.Insert(0, mSendString);
+                    // On the UI thread, where timerMain_Tick sends from the list and removes from it.
+                    this.BeginInvoke(new Action(() => SendingList.Insert(0, mSendString)));
                 }
             }
             else
@@ -542,10 +543,12 @@ namespace DSwebapp_win
             // 100 ms to be written, and the port is closed.
             if (this.serialPort.IsOpen)
             {
-                this.serialPort.Write("setPower(0)");
+                this.serialPort.WriteLine("setPower(0)");
                 Thread.Sleep(100);
 
                 this.serialPort.Close();
+                // A port picked in the combo box while this one was open is used from the next start.
+                if (cBox_SerialPort.SelectedItem != null) this.serialPort.PortName = cBox_SerialPort.SelectedItem.ToString();
                 this.btnStartCom.Text = "Start Communication";
                 return;
             }
@@ -582,7 +585,10 @@ namespace DSwebapp_win
                 bool isPortExist = false;
                 for (int i = 0; i < ports.Length; i++)
                 {
-                    if (ports[i].IndexOf(serialPort.PortName) >= 0)
+                    // A listed name also matches without one trailing non-digit character, as at load
+                    // ("COM15:" is "COM15"), but "COM15" is not "COM1".
+                    string listedName = char.IsDigit(ports[i], ports[i].Length - 1) ? ports[i] : ports[i].Substring(0, ports[i].Length - 1);
+                    if (ports[i] == serialPort.PortName || listedName == serialPort.PortName)
                     {
                         isPortExist = true;
                     }
@@ -617,7 +623,7 @@ namespace DSwebapp_win
                     }
 
                 }
-                catch (System.ArgumentException eX)
+                catch (Exception eX)
                 {
                     StatusLabel.Text = eX.Message;
                 }
@@ -626,13 +632,14 @@ namespace DSwebapp_win
 
         private void cBox_SerialPort_SelectedIndexChanged(object sender, EventArgs e)
         {
-            this.serialPort.PortName = cBox_SerialPort.Text;
+            // The name of an open port cannot change; StartComm applies the pick when it closes the port.
+            if (!this.serialPort.IsOpen) this.serialPort.PortName = cBox_SerialPort.Text;
         }
 
 
         /// <summary>
-        /// Runs on a SerialPort worker thread, not the UI thread, so list box updates go through
-        /// BeginInvoke and the status label through Invoke.
+        /// Runs on a SerialPort worker thread, not the UI thread, so list box and status label
+        /// updates go through BeginInvoke.
         /// </summary>
         private void serialPort_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
@@ -744,8 +751,9 @@ namespace DSwebapp_win
         private void UpdateStatusText(string inText)
         {
 
-            // Invoke blocks the calling serial thread until the UI thread has set the label.
-            this.Invoke(new Action(() =>
+            // BeginInvoke does not wait for the UI thread, which may itself be waiting in
+            // serialPort.Close() for this serial thread to finish.
+            this.BeginInvoke(new Action(() =>
             {
                 CommandStatusLabel.Text = inText;
             }));

@@ -42,10 +42,8 @@ def serve(master):
             try:
                 received += os.read(master, 1024)
             except OSError:
-                # The program has closed the port: show what it left without a line end.
-                if received:
-                    print(received.decode(errors="replace"), flush=True)
-                    received = b""
+                # The program has closed the port; a command it left without a line end is not run.
+                received = b""
                 time.sleep(0.1)
                 continue
             while b"\n" in received:

@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
@@ -38,6 +40,10 @@ namespace DSwebapp_win.Tests
             Click("btnStartCom");
             Assert.Equal("Stop Communication", Field<ToolStripButton>("btnStartCom").Text);
             Assert.True(WaitFor(() => mGateway.Lines.Contains("setPing()")));
+            // A port picked while this one is open is used from the next start.
+            ComboBox portBox = Field<ComboBox>("cBox_SerialPort");
+            portBox.Items.Add("/dev/ttyUSB90");
+            portBox.SelectedItem = "/dev/ttyUSB90";
 
             // Queued together before the next tick, so they must leave oldest first.
             Get("/command?cmd=PW(1)");
@@ -54,15 +60,17 @@ namespace DSwebapp_win.Tests
             Assert.False(Field<SerialPort>("serialPort").IsOpen);
             Assert.Equal("Start Communication", Field<ToolStripButton>("btnStartCom").Text);
             Assert.True(WaitFor(() => mGateway.Lines.Last() == "setPower(0)"));
+            Assert.Equal("/dev/ttyUSB90", Field<SerialPort>("serialPort").PortName);
         }
 
         [Fact]
         public void ReplyRules()
         {
             Open();
-            // The message loop is not run from here on, so no command goes out and the gateway
-            // sends only what the test makes it say.
+            // With the timer stopped no command goes out, so the gateway sends only what the test
+            // makes it say.
             Click("btnStartCom");
+            Field<System.Windows.Forms.Timer>("timerMain").Enabled = false;
 
             Reply("300 Command error\n");
             Assert.Equal("Error", Field<ToolStripStatusLabel>("CommandStatusLabel").Text);
@@ -83,7 +91,7 @@ namespace DSwebapp_win.Tests
         }
 
         [Fact]
-        public void PortNotInTheListIsNotAvailable()
+        public void PortThatIsMissingOrCannotOpen()
         {
             WriteSettings(s => s.mPortName = "/dev/ttyNone");
             Open();
@@ -91,6 +99,23 @@ namespace DSwebapp_win.Tests
 
             Assert.Equal("/dev/ttyNone is not available.", Field<ToolStripStatusLabel>("StatusLabel").Text);
             Assert.False(Field<SerialPort>("serialPort").IsOpen);
+
+            // Listed, but its device has gone.
+            string gone = "/dev/ttyUSB" + Process.GetCurrentProcess().Id;
+            Process.Start("ln", "-s /nonexistent " + gone).WaitForExit();
+            try
+            {
+                ComboBox portBox = Field<ComboBox>("cBox_SerialPort");
+                portBox.Items.Add(gone);
+                portBox.SelectedItem = gone;
+                Click("btnStartCom");
+                Assert.Equal("No such file or directory", Field<ToolStripStatusLabel>("StatusLabel").Text);
+                Assert.Equal("Start Communication", Field<ToolStripButton>("btnStartCom").Text);
+            }
+            finally
+            {
+                File.Delete(gone);
+            }
         }
 
         /// <summary>
@@ -109,6 +134,7 @@ namespace DSwebapp_win.Tests
             }
             typeof(MainForm_webapp).GetMethod("serialPort_DataReceived", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(Form, new object[] { port, null });
+            Application.DoEvents();
         }
 
         private string S88Field()
