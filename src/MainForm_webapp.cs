@@ -560,20 +560,20 @@ namespace DSwebapp_win
             // Serial portのOpen状態検知
             string[] ports = SerialPort.GetPortNames();
 
-            bool isPortRaedy = false;
+            bool isPortReady = false;
 
             switch (gAppSettings.mSendMode)
             {
                 case 0: // Serial gateway
-                    isPortRaedy = (ports.Length != 0) ? true : false;
+                    isPortReady = (ports.Length != 0) ? true : false;
                     break;
                 case 1:
                 case 2:
-                    isPortRaedy = true;
+                    isPortReady = true;
                     break;
             }
 
-            if (!isPortRaedy)
+            if (!isPortReady)
             {
                 StatusLabel.Text = "Unable to locate gateway port.";
                 return;
