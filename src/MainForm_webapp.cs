@@ -170,7 +170,6 @@ namespace DSwebapp_win
 
         private void GetWebReceivedSerialCommand(string inCommandText)
         {
-            string chkString = inCommandText;
             string mSendString = inCommandText;
 
             SetRecvTextHttp_delegate HandleSetRecvText = new SetRecvTextHttp_delegate(SetRecvTextHTTP);
@@ -190,9 +189,9 @@ namespace DSwebapp_win
                     // is expanded, and every occurrence of that code is replaced. The two arrays
                     // must keep the same length and matching order. Example: "SP(3,100)" becomes
                     // "setLocoSpeed(3,100)".
-                    if (chkString.IndexOf(CmdShortAPIs[i]) >= 0)
+                    if (inCommandText.IndexOf(CmdShortAPIs[i]) >= 0)
                     {
-                        mSendString = chkString.Replace(CmdShortAPIs[i], CmdDefaultAPIs[i]);
+                        mSendString = inCommandText.Replace(CmdShortAPIs[i], CmdDefaultAPIs[i]);
                         break;
                     }
                 }
