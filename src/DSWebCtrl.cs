@@ -15,7 +15,7 @@ namespace DesktopStation
             mCompleted = inCompleted;
         }
 
-        public void SendWithPOST(string inAddress, string inCommand)
+        public void SendWithGET(string inAddress, string inCommand)
         {
             // A client for each send, so a send goes through while an earlier one is still under way.
             WebClient client = new WebClient();

@@ -391,7 +391,7 @@ namespace DSwebapp_win
                     this.serialPort.WriteLine(inCommand);
                     break;
                 case 1: // Ethernet gateway
-                    WebControl.SendWithPOST(gAppSettings.mIPAddress, inCommand);
+                    WebControl.SendWithGET(gAppSettings.mIPAddress, inCommand);
                     // The Ethernet path logs "200 Ok" locally right after posting, without waiting
                     // for the gateway's reply.
                     resStr = "200 Ok";
