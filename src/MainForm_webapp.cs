@@ -392,7 +392,7 @@ namespace DSwebapp_win
                     break;
                 case 1: // Ethernet gateway
                     WebControl.SendWithGET(gAppSettings.mIPAddress, inCommand);
-                    // The Ethernet path logs "200 Ok" locally right after posting, without waiting
+                    // The Ethernet path logs "200 Ok" locally right after sending, without waiting
                     // for the gateway's reply.
                     resStr = "200 Ok";
                     break;
